@@ -6,7 +6,7 @@ using Tekla.Structures.Geometry3d;
 using T3D = Tekla.Structures.Geometry3d;
 using Tekla.Structures.Model;
 using M = Tekla.Structures.Model;
-using cs_net_lib.Intersect;
+using cs_net_lib;
 
 internal static class PolygonTools {
 

@@ -19,7 +19,8 @@ namespace CS_Trimming_steel_Net_m036
         public enum MainBeamCutDirection
         {
             ParallelToSlabCut,      // parallel to the slab edge
-            PerpendicularCut        // perpendicular to the slab edge
+            PerpendicularCut,       // perpendicular to the slab edge
+            NoCut = ParallelToSlabCut  // dropdown index 0: no perpendicular cut at the hand
         }
 
         // Which kind of ending has to be used. If it came from a selection, it is marked WithExactPoint
@@ -103,6 +104,9 @@ namespace CS_Trimming_steel_Net_m036
         #endregion
 
         #region constants with default values
+        // The host's empty marker for numbers.
+        public const double DEF = int.MinValue;
+
         public const double DefaultMainBeamOffset = 15;
         public const double DefaultMainBeamThickness = 10;
         /// <summary>
@@ -179,6 +183,14 @@ namespace CS_Trimming_steel_Net_m036
                 Constants.SupportHandEnding.NoBorderPartNoSHWithExactPoint  };
 
         #endregion
+
+        /// <summary>
+        /// The version text that Run hands the licence check.
+        /// </summary>
+        public static string GetProtectedVersion()
+        {
+            return EmbeddedStringTable.GetString(28002);
+        }
 
         #region tolerance values
         //Check if 2 lines are parallel
