@@ -86,7 +86,7 @@ static class Program
             case ContourPlate p: return head + " " + p.Name + " " + p.Profile.ProfileString + " " + string.Join(" ", p.Contour.ContourPoints.ToArray());
             case CutPlane c: return head + " on " + c.Father.Identifier.ID + " at " + c.Plane.Origin;
             case Fitting f: return head + " on " + f.Father.Identifier.ID + " at " + f.Plane.Origin;
-            case BooleanPart bp: return head + " on " + bp.Father.Identifier.ID + " by " + string.Join(" ", ((ContourPlate)bp.OperativePart).Contour.ContourPoints.ToArray());
+            case BooleanObject cut: return head + " on " + cut.Father.Identifier.ID;
             case Weld w: return head + " between " + w.MainObject.Identifier.ID + " and " + w.SecondaryObject.Identifier.ID;
             case LoadPoint l: return head + " on " + l.FatherId.ID + " at " + l.Position + " force " + l.P;
             default: return head;

@@ -347,11 +347,10 @@ namespace CS_Trimming_steel_Net_m036
                 // The part is selected first so that the report property read next comes from its
                 // current model state.
                 part2.Select();
+                strReturn = string.Empty;
                 part2.GetReportProperty(EmbeddedStringTable.GetString(28000), ref strReturn);
 
                 // Only parts whose report value, upper-cased, equals the expected string are kept.
-                // A part without that property keeps whatever the previous part left in strReturn,
-                // because the variable is shared across the loop.
                 if (EmbeddedStringTable.GetString(28018) != strReturn.ToUpper())
                 {
                     continue;
