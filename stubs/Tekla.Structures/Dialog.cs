@@ -56,9 +56,12 @@ namespace Tekla.Structures.Dialog
         internal object ReadValue(Control control)
         {
             PropertyInfo bound = Bound(control);
+            if (bound != null)
+            {
+                return bound.GetValue(control);
+            }
             switch (control)
             {
-                case Control _ when bound != null: return bound.GetValue(control);
                 case CheckBox check: return check.Checked;
                 case ComboBox combo: return combo.SelectedIndex;
                 case ImageListComboBox imageCombo: return imageCombo.SelectedIndex;
@@ -69,9 +72,13 @@ namespace Tekla.Structures.Dialog
         internal void WriteValue(Control control, object value)
         {
             PropertyInfo bound = Bound(control);
+            if (bound != null)
+            {
+                bound.SetValue(control, Convert.ChangeType(value, bound.PropertyType, CultureInfo.InvariantCulture));
+                return;
+            }
             switch (control)
             {
-                case Control _ when bound != null: bound.SetValue(control, Convert.ChangeType(value, bound.PropertyType, CultureInfo.InvariantCulture)); break;
                 case CheckBox check: check.Checked = Convert.ToBoolean(value, CultureInfo.InvariantCulture); break;
                 case ComboBox combo: combo.SelectedIndex = Convert.ToInt32(value, CultureInfo.InvariantCulture); break;
                 case ImageListComboBox imageCombo: imageCombo.SelectedIndex = Convert.ToInt32(value, CultureInfo.InvariantCulture); break;

@@ -96,7 +96,7 @@ namespace Tekla.Structures.Plugins
 {
     public abstract class PluginBase
     {
-        public enum InputObjectDependency { NOT_DEPENDENT, DEPENDENT }
+        public enum InputObjectDependency { DEPENDENT }
 
         public class InputDefinition
         {

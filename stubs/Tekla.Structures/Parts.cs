@@ -11,7 +11,7 @@ namespace Tekla.Structures.Model
 {
     public class Solid
     {
-        public enum SolidCreationTypeEnum { NORMAL, HIGH_ACCURACY }
+        public enum SolidCreationTypeEnum { HIGH_ACCURACY }
 
         public Point MinimumPoint { get; }
         public Point MaximumPoint { get; }
@@ -240,14 +240,14 @@ namespace Tekla.Structures.Model
 
     public class Weld : BaseWeld
     {
-        public enum WeldPositionEnum { WELD_POSITION_PLUS_X, WELD_POSITION_MINUS_X }
+        public enum WeldPositionEnum { WELD_POSITION_MINUS_X }
 
         public WeldPositionEnum Position { get; set; }
     }
 
     public abstract class Load : ModelObject
     {
-        public enum LoadPartNamesEnum { LOAD_PART_NAMES_INCLUDE, LOAD_PART_NAMES_EXCLUDE }
+        public enum LoadPartNamesEnum { LOAD_PART_NAMES_EXCLUDE }
         // The plug-in only casts a number to it.
         public enum LoadSpanningEnum { }
 
