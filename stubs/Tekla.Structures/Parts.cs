@@ -68,6 +68,10 @@ namespace Tekla.Structures.Model
         internal static double[] Range(int side, double extent) =>
             side > 0 ? new[] { 0, extent } : side < 0 ? new[] { -extent, 0 } : new[] { -extent / 2, extent / 2 };
 
+        /// <summary>Which side of the reference line Depth puts the body on: FRONT positive, BEHIND negative, MIDDLE centred.</summary>
+        internal int DepthSide() =>
+            Position.Depth == Position.DepthEnum.FRONT ? 1 : Position.Depth == Position.DepthEnum.BEHIND ? -1 : 0;
+
         /// <summary>The edges of a prism between two rings of corners.</summary>
         internal static List<LineSegment> Prism(Point[] bottom, Point[] top)
         {
@@ -110,7 +114,7 @@ namespace Tekla.Structures.Model
             double[] size = ProfileSize();
             bool turned = Position.Rotation == Position.RotationEnum.TOP || Position.Rotation == Position.RotationEnum.BELOW;
             double[] us = Range(Position.Plane == Position.PlaneEnum.RIGHT ? 1 : Position.Plane == Position.PlaneEnum.LEFT ? -1 : 0, turned ? size[1] : size[0]);
-            double[] vs = Range(Position.Depth == Position.DepthEnum.FRONT ? 1 : Position.Depth == Position.DepthEnum.BEHIND ? -1 : 0, turned ? size[0] : size[1]);
+            double[] vs = Range(DepthSide(), turned ? size[0] : size[1]);
             Point[] Ring(Point end) => new[] { (us[0], vs[0]), (us[1], vs[0]), (us[1], vs[1]), (us[0], vs[1]) }
                 .Select(c => end + (u * c.Item1) + (v * c.Item2)).ToArray();
             return Prism(Ring(StartPoint), Ring(EndPoint));
@@ -151,7 +155,7 @@ namespace Tekla.Structures.Model
         internal override List<LineSegment> BodyEdges()
         {
             Vector normal = Normal();
-            double[] depth = Range(Position.Depth == Position.DepthEnum.FRONT ? 1 : Position.Depth == Position.DepthEnum.BEHIND ? -1 : 0, ProfileSize()[0]);
+            double[] depth = Range(DepthSide(), ProfileSize()[0]);
             return Prism(Points().Select(p => p + (normal * depth[0])).ToArray(), Points().Select(p => p + (normal * depth[1])).ToArray());
         }
     }

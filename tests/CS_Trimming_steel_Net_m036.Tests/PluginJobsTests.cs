@@ -84,7 +84,7 @@ namespace CS_Trimming_steel_Net_m036.Tests
             CSTrimmingsteelNetm036Plugin plugin = new CSTrimmingsteelNetm036Plugin(Settings);
             TrimmingSettings settings = Field<TrimmingSettings>(plugin, "settings");
             settings.ApplyDefaults();
-            typeof(CSTrimmingsteelNetm036Plugin).GetField("trimmedBeams", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(plugin, new List<Part>());
+            SetField(plugin, "trimmedBeams", new List<Part>());
             settings.SetInputs(input);
             Assert.True(settings.IsValid);
 
@@ -102,7 +102,7 @@ namespace CS_Trimming_steel_Net_m036.Tests
             LineSegment plateLine = (LineSegment)Call(plugin, "CalculatePlateLine", args);
             setplane.Add(new[] { plateLine });
             Plane plane = (Plane)Call(plugin, "SetPosPlane", plateLine, args[0], setplane);
-            typeof(CSTrimmingsteelNetm036Plugin).GetField("directionLine", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(plugin, new Line());
+            SetField(plugin, "directionLine", new Line());
             args = new object[] { setplane, null, null, null };
             Point start = (Point)Call(plugin, "CalculateSupportBeamStartPoint", args);
             args = new object[] { start, args[1], args[2], args[3], setplane, null, null };

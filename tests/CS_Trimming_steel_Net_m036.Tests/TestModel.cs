@@ -76,6 +76,9 @@ namespace CS_Trimming_steel_Net_m036.Tests
         public static T Field<T>(object owner, string name) =>
             (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
 
+        public static void SetField(object owner, string name, object value) =>
+            owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(owner, value);
+
         public static object Call(object owner, string name, params object[] args) =>
             owner.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic).Invoke(owner, args);
 
