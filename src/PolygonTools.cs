@@ -115,8 +115,10 @@ internal static class PolygonTools {
                 if (k < p1.Points.Count - 1) {
                     p1.Points.RemoveAt(k + 1);
                 }
-                else {
-                    p1.Points.Remove(0);
+                // Past the end the spike wraps to index 0; when the match was index 0, the spike has
+                // moved down to k.
+                else if (j > 0 || k < p1.Points.Count) {
+                    p1.Points.RemoveAt(j > 0 ? 0 : k);
                 }
             }
             k++;

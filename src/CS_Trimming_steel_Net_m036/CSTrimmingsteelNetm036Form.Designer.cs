@@ -1935,7 +1935,7 @@ namespace CS_Trimming_steel_Net_m036
 			tabOptions.Text = EmbeddedStringTable.GetString(23212);
 			tabOptions.UseVisualStyleBackColor = true;
 
-			structuresExtender.SetAttributeName(checkOptionA, EmbeddedStringTable.GetString(23231));
+			structuresExtender.SetAttributeName(checkOptionA, EmbeddedStringTable.GetString(22352));
 			structuresExtender.SetAttributeTypeName(checkOptionA, null);
 			checkOptionA.AutoSize = true;
 			structuresExtender.SetBindPropertyName(checkOptionA, null);
@@ -1974,7 +1974,7 @@ namespace CS_Trimming_steel_Net_m036
 			checkOptionC.TabIndex = 184;
 			checkOptionC.UseVisualStyleBackColor = true;
 
-			structuresExtender.SetAttributeName(checkOptionD, EmbeddedStringTable.GetString(23234));
+			structuresExtender.SetAttributeName(checkOptionD, EmbeddedStringTable.GetString(23355));
 			structuresExtender.SetAttributeTypeName(checkOptionD, null);
 			checkOptionD.AutoSize = true;
 			structuresExtender.SetBindPropertyName(checkOptionD, null);

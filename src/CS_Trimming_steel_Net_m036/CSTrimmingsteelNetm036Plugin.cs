@@ -53,6 +53,9 @@ namespace CS_Trimming_steel_Net_m036
         public override List<InputDefinition> DefineInput()
         {
             inputDefinitions = new List<InputDefinition>();
+            // The search boxes below use the level limits, so empty ones get their defaults first,
+            // as in Run.
+            settings.ApplyDefaults();
 
             Picker picker = new Picker();
             try
@@ -103,6 +106,7 @@ namespace CS_Trimming_steel_Net_m036
         {
             settings.ApplyDefaults();
             trimmedBeams = new List<Part>();
+            SetPlane setplane = null;
             try
             {
                 // Nothing is built unless permission is obtained.
@@ -130,7 +134,7 @@ namespace CS_Trimming_steel_Net_m036
 
                         if (trimmedBeams.Count > 0)
                         {
-                            SetPlane setplane = new SetPlane(settings.Model);
+                            setplane = new SetPlane(settings.Model);
                             setplane.Add(new Point[] { firstPoint, secondPoint });
                             setplane.Add(trimmedBeams);
                             setplane.Add(new ModelObject[] { secondBorderPart, firstBorderPart });
@@ -187,8 +191,14 @@ namespace CS_Trimming_steel_Net_m036
             }
             catch (Exception ex)
             {
-                // Any exception ends the run silently, and it still reports success.
+                // Any exception ends the run as a failure, with the work plane set back.
+                if (setplane != null)
+                {
+                    setplane.End();
+                    setplane.End();
+                }
                 ex.ToString();
+                return false;
             }
             return true;
         }

@@ -216,9 +216,10 @@ namespace CS_Trimming_steel_Net_m036
             CreatePointLoad = data.createPointLoad;
 
             // Only the magnitude of the top and bottom limits is kept, so -500 and 500 both become
-            // 500. ApplyDefaults later turns a zero limit into 1000.
-            TopLevelLimit = System.Math.Abs(data.topLevelLimit);
-            BottomLevelLimit = System.Math.Abs(data.bottomLevelLimit);
+            // 500. The empty marker stays as it is, and ApplyDefaults later turns it or a zero limit
+            // into 1000.
+            TopLevelLimit = plugin.IsDefaultValue(data.topLevelLimit) ? data.topLevelLimit : System.Math.Abs(data.topLevelLimit);
+            BottomLevelLimit = plugin.IsDefaultValue(data.bottomLevelLimit) ? data.bottomLevelLimit : System.Math.Abs(data.bottomLevelLimit);
 
             StandardFilter = data.standardFilter;
             // The left and right limits keep their sign, unlike the top and bottom limits above.

@@ -72,6 +72,19 @@ namespace CS_Trimming_steel_Net_m036.Tests
             Click(form, "Get");
             Assert.Equal(new[] { "7", "12" }, new[] { i.Text, j.Text });
 
+            // The switch beside an option field turns that field off, and no other.
+            TextBox optionB = Field<TextBox>(form, "textOptionB");
+            ImageListComboBox optionA = Field<ImageListComboBox>(form, "imageComboOptionA");
+            optionB.Text = "3";
+            optionA.SelectedIndex = 1;
+            Click(form, "Apply");
+            Field<CheckBox>(form, "checkOptionD").Checked = Field<CheckBox>(form, "checkOptionA").Checked = false;
+            optionB.Text = "4";
+            optionA.SelectedIndex = 0;
+            Click(form, "Modify");
+            Click(form, "Get");
+            Assert.Equal(("3", 1), (optionB.Text, optionA.SelectedIndex));
+
             Click(form, "OK");
             Assert.False(form.Visible);
             form = Open();

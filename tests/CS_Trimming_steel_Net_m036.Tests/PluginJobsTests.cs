@@ -18,7 +18,7 @@ namespace CS_Trimming_steel_Net_m036.Tests
             ("supHandStartCutType", 1), ("supHandEndCutType", 1), ("createPointLoad", 0), ("magnitude_Z", 5.0),
             ("mainBeamCutStartSideOffset", 20.0), ("mainBeamCutStartBottomOffset", 50.0),
             ("mainBeamCutEndSideOffset", 20.0), ("mainBeamCutEndBottomOffset", 50.0),
-            ("topLevelLimit", 1000.0), ("bottomLevelLimit", 1000.0), ("leftLevelLimit", 0.0), ("rightLevelLimit", 0.0));
+            ("bottomLevelLimit", 1000.0), ("leftLevelLimit", 0.0), ("rightLevelLimit", 0.0));
 
         private const string Picks = "1000 -500 0\n1000 2500 0\n";
 
@@ -35,6 +35,8 @@ namespace CS_Trimming_steel_Net_m036.Tests
             Beam[] beams = Row();
             // Inserted after a part that has the property, so it must not take that part's value.
             Insert("unfiltered", "HEA200", new Point(0, 1500, 0), new Point(6000, 1500, 0), filtered: false);
+            // The top limit is left empty, so it is 1000 and this beam far above the row stays out.
+            Insert("above", "HEA200", new Point(0, 1500, 5000), new Point(6000, 1500, 5000));
             CSTrimmingsteelNetm036Plugin plugin = new CSTrimmingsteelNetm036Plugin(Settings);
 
             List<object> inputs = DefineInput(plugin, Picks, out _).Select(i => i.GetInput()).ToList();

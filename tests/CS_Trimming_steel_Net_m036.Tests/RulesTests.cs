@@ -46,6 +46,7 @@ namespace CS_Trimming_steel_Net_m036.Tests
             Assert.Equal(1000, settings.BottomLevelLimit);
             Assert.Equal(0, settings.MainBeamCutInside);
             Assert.Equal(10, Defaults().MainBeamCutInside);
+            Assert.Equal(new[] { 1000.0, 1000.0 }, new[] { Defaults().TopLevelLimit, Defaults().BottomLevelLimit });
             Assert.Equal(0, settings.LeftLevelLimit);
             Assert.Equal("20153", settings.StandardFilter);
         }
