@@ -7,6 +7,7 @@ using T3D = Tekla.Structures.Geometry3d;
 using Tekla.Structures.Model;
 using M = Tekla.Structures.Model;
 using cs_net_lib;
+using Constants = CS_Trimming_steel_Net_m036.Constants;
 
 internal static class PolygonTools {
 
@@ -15,14 +16,14 @@ internal static class PolygonTools {
     public static Polygon GetSectionPolygon(Part part, M.Model model, Plane plane) {
 
         Polygon p = new Polygon();
-        Point o = plane.Origin;
+        Point origin = plane.Origin;
         // The intersect call wants three points on the plane, so two are built one axis length
         // away from the origin.
-        Point origin = new Point(plane.Origin + (Point)plane.AxisX);
-        Point p1 = new Point(plane.Origin + (Point)plane.AxisY);
+        Point pointOnAxisX = new Point(plane.Origin + plane.AxisX);
+        Point pointOnAxisY = new Point(plane.Origin + plane.AxisY);
 
         PlaneSolidIntersect psi = new PlaneSolidIntersect(model);
-        ArrayList inter_res = psi.PlaneIntersectPolygonsWithHoles(part, o, origin, p1, Solid.SolidCreationTypeEnum.HIGH_ACCURACY);
+        ArrayList inter_res = psi.PlaneIntersectPolygonsWithHoles(part, origin, pointOnAxisX, pointOnAxisY, Solid.SolidCreationTypeEnum.HIGH_ACCURACY);
 
         if (inter_res.Count > 0) {
             // внешний контур
@@ -40,7 +41,7 @@ internal static class PolygonTools {
         return p;
     }
     //--------------------------------------
-    public static bool PolygonsOverlap(Polygon GirderPoly, Polygon SuppPoly, Polygon GirderPolyAnnotherSide, bool doubleSideCut, bool forForShortBeam = true) {
+    public static bool PolygonsOverlap(Polygon GirderPoly, Polygon SuppPoly, Polygon GirderPolyAnotherSide, bool doubleSideCut, bool forShortBeam = true) {
         bool isContourFitted = false;
 
         if (doubleSideCut)
@@ -52,14 +53,14 @@ internal static class PolygonTools {
         if (doubleSideCut)
             isContourFitted = CheckIfContourAreInside(SuppPoly, GirderPoly);
 
-        if (!forForShortBeam || isContourFitted)
+        if (!forShortBeam || isContourFitted)
             return isContourFitted;
 
-        isContourFitted = CheckIfContourAreInside(GirderPoly, GirderPolyAnnotherSide);
+        isContourFitted = CheckIfContourAreInside(GirderPoly, GirderPolyAnotherSide);
         if (isContourFitted)
             return isContourFitted;
 
-        isContourFitted = CheckIfContourAreInside(GirderPolyAnnotherSide, GirderPoly);
+        isContourFitted = CheckIfContourAreInside(GirderPolyAnotherSide, GirderPoly);
         return isContourFitted;
     }
 
@@ -140,7 +141,7 @@ internal static class PolygonTools {
         int i = 1;
         while (i < p1.Points.Count) {
             if (!cs_net_lib.Geo.CompareTwoPoints3D(p1.Points[i] as Point, p1.Points[i - 1] as Point)) {
-                if (cs_net_lib.Compare.GT(Distance.PointToPoint(p1.Points[i] as Point, p1.Points[i - 1] as Point), 0.25)) {
+                if (cs_net_lib.Compare.GT(Distance.PointToPoint(p1.Points[i] as Point, p1.Points[i - 1] as Point), Constants.PointTolerance)) {
                     p2.Points.Add(p1.Points[i]);
                 }
             }
@@ -158,19 +159,19 @@ internal static class PolygonTools {
         // 180 - это прямая; 0 - это точки совпадают
         //-----------------------------------------------
         double d = AngBetwPntWithCent(p1.Points[p1.Points.Count - 1] as Point, p1.Points[0] as Point, p1.Points[1] as Point);
-        if (!IsBetween(d, 180.0, 1.5) && !IsBetween(d, 0.0, 1.5)) {
+        if (!IsBetween(d, 180.0, Constants.LineAngleTolerance) && !IsBetween(d, 0.0, Constants.LineAngleTolerance)) {
             p2.Points.Add(p1.Points[0] as Point);
         }
 
         for (int x = 2; x < p1.Points.Count; x++) {
             d = AngBetwPntWithCent(p1.Points[x - 2] as Point, p1.Points[x - 1] as Point, p1.Points[x] as Point);
-            if (!IsBetween(d, 180.0, 1.5) && !IsBetween(d, 0.0, 1.5)) {
+            if (!IsBetween(d, 180.0, Constants.LineAngleTolerance) && !IsBetween(d, 0.0, Constants.LineAngleTolerance)) {
                 p2.Points.Add(p1.Points[x - 1] as Point);
             }
         }
 
         d = AngBetwPntWithCent(p1.Points[p1.Points.Count - 2] as Point, p1.Points[p1.Points.Count - 1] as Point, p1.Points[0] as Point);
-        if (!IsBetween(d, 180.0, 1.5) && !IsBetween(d, 0.0, 1.5)) {
+        if (!IsBetween(d, 180.0, Constants.LineAngleTolerance) && !IsBetween(d, 0.0, Constants.LineAngleTolerance)) {
             p2.Points.Add(p1.Points[p1.Points.Count - 1] as Point);
         }
 
@@ -184,7 +185,7 @@ internal static class PolygonTools {
         double angle = a.GetAngleBetween(b) * 57.29577951308232;
         // The sign of the cross product's X picks the reflex side, giving 0 to 360 degrees; this
         // assumes the contour lies in the local YZ plane.
-        if (cs_net_lib.Compare.GT(((Point)(a.GetNormal().Cross(b.GetNormal()).GetNormal())).X, 0.0)) {
+        if (cs_net_lib.Compare.GT(a.GetNormal().Cross(b.GetNormal()).GetNormal().X, 0.0)) {
             angle = (360 - angle);
         }
         return angle;
@@ -194,16 +195,10 @@ internal static class PolygonTools {
     private static void AngleFixContour(ref Polygon p) {
         int i = 0;
         while (i < p.Points.Count) {
-            // p1 and p2 alias pc, so both assignments below change pc, which is then stored back:
             // X becomes the old Z, and Z becomes 0.
             Point pc = new Point(p.Points[i] as Point);
-            Point p1 = pc;
-            double pcz = pc.Z;
-            Point p2 = pc;
-            double pcx = 0;
-
-            p1.X = pcz;
-            p2.Z = pcx;
+            pc.X = pc.Z;
+            pc.Z = 0;
 
             p.Points[i] = pc;
             i++;
