@@ -189,7 +189,7 @@ namespace CS_Trimming_steel_Net_m036
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // Any exception ends the run as a failure, with the work plane set back.
                 if (setplane != null)
@@ -197,7 +197,6 @@ namespace CS_Trimming_steel_Net_m036
                     setplane.End();
                     setplane.End();
                 }
-                ex.ToString();
                 return false;
             }
             return true;
@@ -205,7 +204,6 @@ namespace CS_Trimming_steel_Net_m036
 
         private static int AssemblyPartSort(Part part1, Part part2)
         {
-            int nResult = 0;
             // Parts are ordered by the bottom Y of their solid in the current plane, ascending.
             // Equal values compare as 0, so their order after List.Sort is not fixed.
             if (part1.GetSolid().MinimumPoint.Y > part2.GetSolid().MinimumPoint.Y)
@@ -217,7 +215,7 @@ namespace CS_Trimming_steel_Net_m036
                 return -1;
             }
 
-            return nResult;
+            return 0;
         }
 
         private static BaseWeld.WeldTypeEnum GetWeldType(int nType)
@@ -352,13 +350,11 @@ namespace CS_Trimming_steel_Net_m036
                     continue;
                 }
 
-                Part part2 = modelObject as Part;
-
                 // The part is selected first so that the report property read next comes from its
                 // current model state.
-                part2.Select();
+                part.Select();
                 strReturn = string.Empty;
-                part2.GetReportProperty(EmbeddedStringTable.GetString(28000), ref strReturn);
+                part.GetReportProperty(EmbeddedStringTable.GetString(28000), ref strReturn);
 
                 // Only parts whose report value, upper-cased, equals the expected string are kept.
                 if (EmbeddedStringTable.GetString(28018) != strReturn.ToUpper())
@@ -369,13 +365,13 @@ namespace CS_Trimming_steel_Net_m036
                 // The identifier list is shared across calls. A part already returned by an
                 // earlier search is skipped, and every part returned here is added to the list, so
                 // later searches cannot return it again.
-                if (lstSelectedModelObjectIds.Contains(part2.Identifier))
+                if (lstSelectedModelObjectIds.Contains(part.Identifier))
                 {
                     continue;
                 }
 
-                lstPartResultList.Add(part2);
-                lstSelectedModelObjectIds.Add(part2.Identifier);
+                lstPartResultList.Add(part);
+                lstSelectedModelObjectIds.Add(part.Identifier);
             }
 
             return lstPartResultList;
@@ -808,15 +804,12 @@ namespace CS_Trimming_steel_Net_m036
         private void CreateContourPlate(List<ContourPoint> Points, List<Part> vFatherParts,
             double dBottomOffSet)
         {
-            ContourPlate tempContourPlate = new ContourPlate();
-            ArrayList arrayContourPlatePole = tempContourPlate.Contour.ContourPoints;
-            List<ContourPoint> vPipeParts = Points;
-            foreach (ContourPoint contourPoint1 in vPipeParts)
+            ContourPlate contourPlate = new ContourPlate();
+            foreach (ContourPoint contourPoint in Points)
             {
-                arrayContourPlatePole.Add(contourPoint1);
+                contourPlate.Contour.ContourPoints.Add(contourPoint);
             }
 
-            ContourPlate contourPlate = tempContourPlate;
             contourPlate.Class = EmbeddedStringTable.GetString(28035);
             // The plate is 5 thicker than requested so its cut goes fully through the target's
             // edge.
@@ -826,7 +819,7 @@ namespace CS_Trimming_steel_Net_m036
             contourPlate.Profile.ProfileString = dBottomOffSet.ToString().Replace(',', '.');
             contourPlate.Position.Depth = Position.DepthEnum.BEHIND;
             // Boolean cuts are made only when the plate was inserted.
-            if (tempContourPlate.Insert())
+            if (contourPlate.Insert())
             {
                 for (int i = 0; i < vFatherParts.Count; i++)
                 {
@@ -838,7 +831,7 @@ namespace CS_Trimming_steel_Net_m036
             }
             // The helper plate is removed whether or not it was inserted, so only the cuts remain
             // in the model.
-            tempContourPlate.Delete();
+            contourPlate.Delete();
         }
 
         private double GetSectionDepth(string handDesign, string compareSymbol, string splitSymbol = "")
@@ -1027,9 +1020,9 @@ namespace CS_Trimming_steel_Net_m036
                 // The top and bottom limits widen the box in Z from point1's level, and the left
                 // and right limits push the corners outward along the width direction.
                 outPoint1 = new Point(dAddWidthX, point2.Y, point1.Z + settings.TopLevelLimit)
-                    - (Point)(widthDirection * settings.LeftLevelLimit);
+                    - widthDirection * settings.LeftLevelLimit;
                 outPoint2 = new Point(dSubtractWidthX, point1.Y, point1.Z - settings.BottomLevelLimit)
-                    + (Point)(widthDirection * settings.RightLevelLimit);
+                    + widthDirection * settings.RightLevelLimit;
                 return widthDirection;
             }
 
@@ -1048,9 +1041,9 @@ namespace CS_Trimming_steel_Net_m036
             }
 
             outPoint1 = new Point(dAddWidthX, point1.Y, point1.Z + settings.TopLevelLimit)
-                - (Point)(widthDirection * settings.LeftLevelLimit);
+                - widthDirection * settings.LeftLevelLimit;
             outPoint2 = new Point(dSubtractWidthX, point2.Y, point1.Z - settings.BottomLevelLimit)
-                + (Point)(widthDirection * settings.RightLevelLimit);
+                + widthDirection * settings.RightLevelLimit;
 
             return widthDirection;
         }
@@ -1118,7 +1111,7 @@ namespace CS_Trimming_steel_Net_m036
             // The box for the first border part reaches 2000 beyond outPoint1 along the width
             // direction. Its Z is taken from the opposite corner, so the box spans the full height
             // band.
-            Point pointMax = outPoint1 - (Point)(widthDirection * 2000);
+            Point pointMax = outPoint1 - widthDirection * 2000;
 
             pointMax.Z = outPoint2.Z;
 
@@ -1140,7 +1133,7 @@ namespace CS_Trimming_steel_Net_m036
             }
 
             // The box for the second border part reaches 2000 the other way from outPoint2.
-            Point pointMin = outPoint2 + (Point)(widthDirection * 2000);
+            Point pointMin = outPoint2 + widthDirection * 2000;
 
             pointMin.Z = outPoint1.Z;
 
@@ -1377,11 +1370,11 @@ namespace CS_Trimming_steel_Net_m036
                 {
                     dIsMirror = startProfileWidth;
                     Line line2 = new Line(directionLine.Origin, directionLine.Direction);
-                    line2.Origin = line2.Origin + (Point)(widthDirection * dIsMirror);
+                    line2.Origin = line2.Origin + widthDirection * dIsMirror;
                     if (Intersect.IntersectLineToLineSegment2D(line2, lineSegment, ref vPoints))
                     {
                         pointToSupportBeam = vPoints[0];
-                        pointToSupportBeam = pointToSupportBeam - (Point)(widthDirection * dIsMirror);
+                        pointToSupportBeam = pointToSupportBeam - widthDirection * dIsMirror;
                         pointToSupportBeam.Z = offsetHeight;
                     }
                 }
@@ -1447,11 +1440,11 @@ namespace CS_Trimming_steel_Net_m036
                 {
                     dIsMirror = endProfileWidth;
                     Line line2 = new Line(directionLine.Origin, directionLine.Direction);
-                    line2.Origin = line2.Origin + (Point)(widthDirection * dIsMirror);
+                    line2.Origin = line2.Origin + widthDirection * dIsMirror;
                     if (Intersect.IntersectLineToLineSegment2D(line2, lineSegment2, ref vPoints))
                     {
                         measurePoint1 = vPoints[0];
-                        measurePoint1 -= (Point)(widthDirection * dIsMirror);
+                        measurePoint1 -= widthDirection * dIsMirror;
                         measurePoint1.Z = offsetHeight;
                     }
                 }
