@@ -153,17 +153,17 @@ namespace CS_Trimming_steel_Net_m036
                             bool borderEndBeam, borderStartBeam;
                             Point supportBeamStartPoint = CalculateSupportBeamStartPoint(ref setplane, out pointToSupportBeam, out borderEndBeam, out borderStartBeam);
                             Beam supportBeamStart, supportBeamEnd;
-                            Beam beam2 = InstallSupportBeam(supportBeamStartPoint, pointToSupportBeam,
+                            Beam mainBeam = InstallSupportBeam(supportBeamStartPoint, pointToSupportBeam,
                                 borderEndBeam, borderStartBeam, ref setplane,
                                 out supportBeamStart, out supportBeamEnd);
-                            InstallBeamsToSupportBeam(beam2, supportBeamStart, supportBeamEnd, plane);
+                            InstallBeamsToSupportBeam(mainBeam, supportBeamStart, supportBeamEnd, plane);
                             // When an end has no hand, its placeholder beam is taken out of the
                             // plane before deletion, so that End does not transform a deleted
                             // object.
                             if (settings.SupHandEndEnding != Constants.SupportHandEnding.NoBorderPartNoSH &&
                             settings.SupHandEndEnding != Constants.SupportHandEnding.NoBorderPartNoSHWithExactPoint)
                             {
-                                Weld weld = CreateWeld(beam2, supportBeamStart);
+                                Weld weld = CreateWeld(mainBeam, supportBeamStart);
                                 setplane.Add(new ModelObject[] { weld });
                             }
                             else
@@ -174,7 +174,7 @@ namespace CS_Trimming_steel_Net_m036
                             if (settings.SupHandStartEnding != Constants.SupportHandEnding.NoBorderPartNoSH &&
                             settings.SupHandStartEnding != Constants.SupportHandEnding.NoBorderPartNoSHWithExactPoint)
                             {
-                                Weld weld2 = CreateWeld(beam2, supportBeamEnd);
+                                Weld weld2 = CreateWeld(mainBeam, supportBeamEnd);
                                 setplane.Add(new ModelObject[] { weld2 });
                             }
                             else
@@ -311,27 +311,27 @@ namespace CS_Trimming_steel_Net_m036
             return weldType;
         }
 
-        private static Part GetHighestPart(List<Part> vParts)
+        private static Part GetLowestPart(List<Part> vParts)
         {
             // The list must not be empty, or indexing it throws.
             Part partReturn = vParts[0];
-            double dMaxHeight = partReturn.GetSolid().MinimumPoint.Z;
+            double dMinHeight = partReturn.GetSolid().MinimumPoint.Z;
             for (int i = 1; i < vParts.Count; i++)
             {
                 // This keeps the part whose solid has the smallest bottom Z. On a tie the earlier
                 // part in the list wins, because only a strictly lower value replaces the current
                 // one.
-                if (Compare.LT(vParts[i].GetSolid().MinimumPoint.Z, dMaxHeight))
+                if (Compare.LT(vParts[i].GetSolid().MinimumPoint.Z, dMinHeight))
                 {
                     partReturn = vParts[i];
-                    dMaxHeight = partReturn.GetSolid().MinimumPoint.Z;
+                    dMinHeight = partReturn.GetSolid().MinimumPoint.Z;
                 }
             }
 
             return partReturn;
         }
 
-        private static List<Part> FilterTekloObjectsByPlantID(
+        private static List<Part> FilterTeklaObjectsByPlantID(
             ModelObjectEnumerator modelObjectEnumerator, string strFilterFile,
             ref List<Identifier> lstSelectedModelObjectIds)
         {
@@ -586,7 +586,7 @@ namespace CS_Trimming_steel_Net_m036
             Point endPoint = new Point();
             bool isStartProfile = !useEndSettings;
 
-            var lstPolygons = new List<ContourPoint>();
+            var lstContourPoints = new List<ContourPoint>();
             Constants.SupportHandEnding handEnding;
             if (useEndSettings)
             {
@@ -606,31 +606,31 @@ namespace CS_Trimming_steel_Net_m036
                 if (Constants.CutWithBorderPart.Contains(handEnding))
                 {
                     Solid objSolid = startBorderPart.GetSolid();
-                    Point ppA = objSolid.MaximumPoint;
+                    Point maxPoint = objSolid.MaximumPoint;
                     double y = point.Y - endProfileThickness - settings.SupHandOffsetR;
                     double x = startPoint.X + settings.SupHandEndInCutLength;
                     // The cut plate starts 5 above the border part's top. Its thickness reaches
                     // down to the part's bottom, so the cut passes through the whole height.
-                    double z = ppA.Z + 5;
+                    double z = maxPoint.Z + 5;
 
-                    lstPolygons.Add(new ContourPoint(new Point(x, ppA.Y, z), null));
-                    lstPolygons.Add(new ContourPoint(new Point(x, y, z), null));
+                    lstContourPoints.Add(new ContourPoint(new Point(x, maxPoint.Y, z), null));
+                    lstContourPoints.Add(new ContourPoint(new Point(x, y, z), null));
                     // Small-cut endings stop the notch a short distance past the hand. Other cut
                     // endings run it to the border part's far X.
                     if (handEnding == Constants.SupportHandEnding.SmallCut ||
                         handEnding == Constants.SupportHandEnding.SmallCutWithExactPoint)
                     {
                         x = endPoint.X - settings.SupHandEndOutCutLength;
-                        lstPolygons.Add(new ContourPoint(new Point(x, y, z), null));
-                        lstPolygons.Add(new ContourPoint(new Point(x, ppA.Y, z), null));
+                        lstContourPoints.Add(new ContourPoint(new Point(x, y, z), null));
+                        lstContourPoints.Add(new ContourPoint(new Point(x, maxPoint.Y, z), null));
                     }
                     else
                     {
                         x = objSolid.MinimumPoint.X;
-                        lstPolygons.Add(new ContourPoint(new Point(x, y, z), null));
-                        lstPolygons.Add(new ContourPoint(new Point(x, ppA.Y, z), null));
+                        lstContourPoints.Add(new ContourPoint(new Point(x, y, z), null));
+                        lstContourPoints.Add(new ContourPoint(new Point(x, maxPoint.Y, z), null));
                     }
-                    CreateContourPlate(lstPolygons, new List<Part> { startBorderPart }, z - objSolid.MinimumPoint.Z);
+                    CreateContourPlate(lstContourPoints, new List<Part> { startBorderPart }, z - objSolid.MinimumPoint.Z);
                 }
                 else if (Constants.WithoutBorderPart.Contains(handEnding))
                 {
@@ -673,30 +673,30 @@ namespace CS_Trimming_steel_Net_m036
 
                 if (Constants.CutWithBorderPart.Contains(handEnding))
                 {
-                    Point ppA = endBorderPart.GetSolid().MaximumPoint;
+                    Point maxPoint = endBorderPart.GetSolid().MaximumPoint;
                     double y = point.Y - startProfileThickness - settings.SupHandOffsetL;
-                    double z = ppA.Z + 5;
+                    double z = maxPoint.Z + 5;
                     double x;
 
                     if (handEnding == Constants.SupportHandEnding.SmallCut ||
                         handEnding == Constants.SupportHandEnding.SmallCutWithExactPoint)
                     {
                         x = startPoint.X + settings.SupHandOutCutLength;
-                        lstPolygons.Add(new ContourPoint(new Point(x, ppA.Y, z), null));
-                        lstPolygons.Add(new ContourPoint(new Point(x, y, z), null));
+                        lstContourPoints.Add(new ContourPoint(new Point(x, maxPoint.Y, z), null));
+                        lstContourPoints.Add(new ContourPoint(new Point(x, y, z), null));
                     }
                     else
                     {
-                        x = ppA.X;
-                        lstPolygons.Add(new ContourPoint(new Point(x, ppA.Y, z), null));
-                        lstPolygons.Add(new ContourPoint(new Point(x, y, z), null));
+                        x = maxPoint.X;
+                        lstContourPoints.Add(new ContourPoint(new Point(x, maxPoint.Y, z), null));
+                        lstContourPoints.Add(new ContourPoint(new Point(x, y, z), null));
                     }
 
                     x = endPoint.X - settings.SupHandInCutLength;
-                    lstPolygons.Add(new ContourPoint(new Point(x, y, z), null));
-                    lstPolygons.Add(new ContourPoint(new Point(x, ppA.Y, z), null));
+                    lstContourPoints.Add(new ContourPoint(new Point(x, y, z), null));
+                    lstContourPoints.Add(new ContourPoint(new Point(x, maxPoint.Y, z), null));
 
-                    CreateContourPlate(lstPolygons, new List<Part> { endBorderPart }, z - endBorderPart.GetSolid().MinimumPoint.Z);
+                    CreateContourPlate(lstContourPoints, new List<Part> { endBorderPart }, z - endBorderPart.GetSolid().MinimumPoint.Z);
                 }
                 else if (Constants.WithoutBorderPart.Contains(handEnding))
                 {
@@ -823,10 +823,10 @@ namespace CS_Trimming_steel_Net_m036
             {
                 for (int i = 0; i < vFatherParts.Count; i++)
                 {
-                    BooleanPart tempBooleanFillet = new BooleanPart();
-                    tempBooleanFillet.Father = vFatherParts[i];
-                    tempBooleanFillet.SetOperativePart(contourPlate);
-                    tempBooleanFillet.Insert();
+                    BooleanPart booleanPart = new BooleanPart();
+                    booleanPart.Father = vFatherParts[i];
+                    booleanPart.SetOperativePart(contourPlate);
+                    booleanPart.Insert();
                 }
             }
             // The helper plate is removed whether or not it was inserted, so only the cuts remain
@@ -865,21 +865,21 @@ namespace CS_Trimming_steel_Net_m036
                 else
                 {
                     string sHeight = string.Empty;
-                    string minitor;
+                    string sizeToken;
                     if (compareSymbol == EmbeddedStringTable.GetString(23826) || strA.Length <= 2)
                     {
-                        minitor = strA[0];
+                        sizeToken = strA[0];
                     }
                     else
                     {
-                        minitor = strA[1];
+                        sizeToken = strA[1];
                     }
 
-                    for (int i = 0; i < minitor.Length; i++)
+                    for (int i = 0; i < sizeToken.Length; i++)
                     {
-                        if (digits.Contains(minitor[i]))
+                        if (digits.Contains(sizeToken[i]))
                         {
-                            sHeight += minitor[i].ToString();
+                            sHeight += sizeToken[i].ToString();
                         }
                     }
                     // If no digits are found, TryParse leaves height at 0.
@@ -1064,7 +1064,7 @@ namespace CS_Trimming_steel_Net_m036
 
             // The first search runs in the current plane. Its only use is to find the longest
             // part, whose system then drives the second, aligned search.
-            lstFilter = FilterTekloObjectsByPlantID(new Model().GetModelObjectSelector().GetObjectsByBoundingBox(outPoint1,
+            lstFilter = FilterTeklaObjectsByPlantID(new Model().GetModelObjectSelector().GetObjectsByBoundingBox(outPoint1,
                 outPoint2), settings.StandardFilter, ref parts);
 
             if (lstFilter.Count <= 0)
@@ -1087,7 +1087,7 @@ namespace CS_Trimming_steel_Net_m036
             // The two-way box is built in the longest part's system, where Y runs across the row
             // of beams.
             GetWidthDirectionByPoints(point1, point2, true, out outPoint1, out outPoint2);
-            lstFilter = FilterTekloObjectsByPlantID(new Model().GetModelObjectSelector().GetObjectsByBoundingBox(outPoint1,
+            lstFilter = FilterTeklaObjectsByPlantID(new Model().GetModelObjectSelector().GetObjectsByBoundingBox(outPoint1,
                 outPoint2), settings.StandardFilter, ref parts);
 
             setplane.Add(lstFilter);
@@ -1118,7 +1118,7 @@ namespace CS_Trimming_steel_Net_m036
             // The same identifier list from the overlap search is passed by ref. Beams already
             // taken as trimmed beams are therefore skipped here, and only parts beyond the row can
             // become border parts.
-            List<Part> lstFilter = FilterTekloObjectsByPlantID(
+            List<Part> lstFilter = FilterTeklaObjectsByPlantID(
                 new Model().GetModelObjectSelector().GetObjectsByBoundingBox(outPoint1, pointMax), settings.StandardFilter,
                 ref identifiers);
 
@@ -1137,7 +1137,7 @@ namespace CS_Trimming_steel_Net_m036
 
             pointMin.Z = outPoint1.Z;
 
-            List<Part> lstFilter2 = FilterTekloObjectsByPlantID(
+            List<Part> lstFilter2 = FilterTeklaObjectsByPlantID(
                 new Model().GetModelObjectSelector().GetObjectsByBoundingBox(outPoint2,
                 pointMin), settings.StandardFilter, ref identifiers);
 
@@ -1261,10 +1261,10 @@ namespace CS_Trimming_steel_Net_m036
             }
         }
 
-        private LineSegment CalculatePlateLine(out double dMinSize)
+        private LineSegment CalculatePlateLine(out double dMaxSize)
         {
             // Only the returned length is used. It is the longest trimmed beam's size.
-            GetMaxSizePart(trimmedBeams, out dMinSize);
+            GetMaxSizePart(trimmedBeams, out dMaxSize);
 
             Point measurePoint1 = new Point(firstPoint.X + (settings.MainBeamOffset + mainBeamThickness), firstPoint.Y, firstPoint.Z);
             Point measurePoint2;
@@ -1289,7 +1289,7 @@ namespace CS_Trimming_steel_Net_m036
             pointToSupportBeam = null;
             // The main beam sits one main-beam thickness below the lowest bottom among the trimmed
             // beams.
-            double offsetHeight = GetHighestPart(trimmedBeams).GetSolid().MinimumPoint.Z - mainBeamThickness;
+            double offsetHeight = GetLowestPart(trimmedBeams).GetSolid().MinimumPoint.Z - mainBeamThickness;
             Vector widthDirection = new Vector();
             isEndPerpendicular = false;
             isStartPerpendicular = false;
@@ -1362,19 +1362,19 @@ namespace CS_Trimming_steel_Net_m036
                 List<Point> vPoints = new List<Point>();
                 isEndPerpendicular = settings.SupHandStartCutDirection == Constants.MainBeamCutDirection.PerpendicularCut &&
                     Constants.WithoutBorderPart.Contains(settings.SupHandStartEnding);
-                double dIsMirror = 1;
+                double dShiftWidth = 1;
                 // For a perpendicular end whose line points toward positive Y, the line is shifted
                 // across by the hand profile width before intersecting. The width is then
                 // subtracted from the hit point, so the hit is taken at the hand's far edge.
                 if (isEndPerpendicular && Compare.GT(directionLine.Direction.Y, 0))
                 {
-                    dIsMirror = startProfileWidth;
+                    dShiftWidth = startProfileWidth;
                     Line line2 = new Line(directionLine.Origin, directionLine.Direction);
-                    line2.Origin = line2.Origin + widthDirection * dIsMirror;
+                    line2.Origin = line2.Origin + widthDirection * dShiftWidth;
                     if (Intersect.IntersectLineToLineSegment2D(line2, lineSegment, ref vPoints))
                     {
                         pointToSupportBeam = vPoints[0];
-                        pointToSupportBeam = pointToSupportBeam - widthDirection * dIsMirror;
+                        pointToSupportBeam = pointToSupportBeam - widthDirection * dShiftWidth;
                         pointToSupportBeam.Z = offsetHeight;
                     }
                 }
@@ -1433,18 +1433,18 @@ namespace CS_Trimming_steel_Net_m036
                 List<Point> vPoints = new List<Point>();
                 isStartPerpendicular = settings.SupHandEndCutDirection == Constants.MainBeamCutDirection.PerpendicularCut &&
                     Constants.WithoutBorderPart.Contains(settings.SupHandEndEnding);
-                double dIsMirror = 1;
+                double dShiftWidth = 1;
                 // This mirrors the start side, but the shift happens when the line points toward
                 // negative Y.
                 if (isStartPerpendicular && Compare.LT(directionLine.Direction.Y, 0))
                 {
-                    dIsMirror = endProfileWidth;
+                    dShiftWidth = endProfileWidth;
                     Line line2 = new Line(directionLine.Origin, directionLine.Direction);
-                    line2.Origin = line2.Origin + widthDirection * dIsMirror;
+                    line2.Origin = line2.Origin + widthDirection * dShiftWidth;
                     if (Intersect.IntersectLineToLineSegment2D(line2, lineSegment2, ref vPoints))
                     {
                         measurePoint1 = vPoints[0];
-                        measurePoint1 -= widthDirection * dIsMirror;
+                        measurePoint1 -= widthDirection * dShiftWidth;
                         measurePoint1.Z = offsetHeight;
                     }
                 }
@@ -1613,34 +1613,34 @@ namespace CS_Trimming_steel_Net_m036
             return objSetSupportBeamPart;
         }
 
-        private void SetPlaneChamfer(Beam beam2)
+        private void SetPlaneChamfer(Beam mainBeam)
         {
             if (settings.MainBeamCross)
             {
-                Plane colorSetPlane = new Plane();
-                colorSetPlane.Origin = beam2.StartPoint;
-                colorSetPlane.AxisY = new Vector(0, 0, -100);
-                colorSetPlane.AxisX = new Vector(100, 0, 0);
+                Plane fittingPlane = new Plane();
+                fittingPlane.Origin = mainBeam.StartPoint;
+                fittingPlane.AxisY = new Vector(0, 0, -100);
+                fittingPlane.AxisX = new Vector(100, 0, 0);
                 Fitting objFitting = new Fitting();
                 // Fittings square off the main beam ends under a crossing main beam, except where
                 // a hand without a border part uses a perpendicular cut.
                 if (!Constants.WithoutBorderPart.Contains(settings.SupHandEndEnding) ||
                     settings.SupHandEndCutDirection == Constants.MainBeamCutDirection.NoCut)
                 {
-                    objFitting.Father = beam2;
-                    objFitting.Plane = colorSetPlane;
+                    objFitting.Father = mainBeam;
+                    objFitting.Plane = fittingPlane;
                     objFitting.Insert();
                 }
 
-                colorSetPlane.Origin = beam2.EndPoint;
-                colorSetPlane.AxisY = new Vector(0, 0, 100);
-                colorSetPlane.AxisX = new Vector(100, 0, 0);
+                fittingPlane.Origin = mainBeam.EndPoint;
+                fittingPlane.AxisY = new Vector(0, 0, 100);
+                fittingPlane.AxisX = new Vector(100, 0, 0);
                 if (!Constants.WithoutBorderPart.Contains(settings.SupHandStartEnding) ||
                     settings.SupHandStartCutDirection == Constants.MainBeamCutDirection.NoCut)
                 {
                     objFitting = new Fitting();
-                    objFitting.Father = beam2;
-                    objFitting.Plane = colorSetPlane;
+                    objFitting.Father = mainBeam;
+                    objFitting.Plane = fittingPlane;
                     objFitting.Insert();
                 }
             }
@@ -1648,23 +1648,23 @@ namespace CS_Trimming_steel_Net_m036
             double dCenterSupportWidth = GetSectionDepth(settings.MainBeamProfile, EmbeddedStringTable.GetString(23915));
             // This is a fixed 15 margin beyond each side of the main profile width in the end
             // notches.
-            double iHeight = 15;
+            double dNotchMargin = 15;
 
             // A notch at the end point needs both offsets to be positive.
             if (Compare.GT(settings.MainBeamCutStartSideOffset, 0) && Compare.GT(settings.MainBeamCutStartBottomOffset, 0))
             {
-                Point ptOrigin = beam2.EndPoint;
+                Point ptOrigin = mainBeam.EndPoint;
                 double dAddZ = ptOrigin.Z + settings.MainBeamCutStartSideOffset;
-                List<ContourPoint> vPolygons = new List<ContourPoint>();
-                vPolygons.Add(new ContourPoint(new Point(ptOrigin.X - iHeight,
+                List<ContourPoint> vContourPoints = new List<ContourPoint>();
+                vContourPoints.Add(new ContourPoint(new Point(ptOrigin.X - dNotchMargin,
                     ptOrigin.Y, dAddZ), null));
-                vPolygons.Add(new ContourPoint(new Point(ptOrigin.X - iHeight,
+                vContourPoints.Add(new ContourPoint(new Point(ptOrigin.X - dNotchMargin,
                     ptOrigin.Y - settings.MainBeamCutStartBottomOffset, dAddZ), null));
-                vPolygons.Add(new ContourPoint(new Point(ptOrigin.X + iHeight + dCenterSupportWidth,
+                vContourPoints.Add(new ContourPoint(new Point(ptOrigin.X + dNotchMargin + dCenterSupportWidth,
                     ptOrigin.Y - settings.MainBeamCutStartBottomOffset, dAddZ), null));
-                vPolygons.Add(new ContourPoint(new Point(ptOrigin.X + iHeight + dCenterSupportWidth,
+                vContourPoints.Add(new ContourPoint(new Point(ptOrigin.X + dNotchMargin + dCenterSupportWidth,
                     ptOrigin.Y, dAddZ), null));
-                CreateContourPlate(vPolygons, new List<Part> { beam2 }, settings.MainBeamCutStartSideOffset);
+                CreateContourPlate(vContourPoints, new List<Part> { mainBeam }, settings.MainBeamCutStartSideOffset);
             }
 
             // The notch at the start point likewise needs both offsets to be positive. Either one
@@ -1679,21 +1679,21 @@ namespace CS_Trimming_steel_Net_m036
                 return;
             }
 
-            Point ptChangeraw = beam2.StartPoint;
-            double dChangerawAddZ = ptChangeraw.Z + settings.MainBeamCutEndSideOffset;
+            Point ptStart = mainBeam.StartPoint;
+            double dStartAddZ = ptStart.Z + settings.MainBeamCutEndSideOffset;
             List<ContourPoint> lstcontourPoint = new List<ContourPoint>();
-            lstcontourPoint.Add(new ContourPoint(new Point(ptChangeraw.X - iHeight,
-                ptChangeraw.Y, dChangerawAddZ), null));
-            lstcontourPoint.Add(new ContourPoint(new Point(ptChangeraw.X - iHeight,
-                ptChangeraw.Y + settings.MainBeamCutEndBottomOffset, dChangerawAddZ), null));
-            lstcontourPoint.Add(new ContourPoint(new Point(ptChangeraw.X + iHeight + dCenterSupportWidth,
-                ptChangeraw.Y + settings.MainBeamCutEndBottomOffset, dChangerawAddZ), null));
-            lstcontourPoint.Add(new ContourPoint(new Point(ptChangeraw.X + iHeight + dCenterSupportWidth,
-                ptChangeraw.Y, dChangerawAddZ), null));
-            CreateContourPlate(lstcontourPoint, new List<Part> { beam2 }, settings.MainBeamCutEndSideOffset);
+            lstcontourPoint.Add(new ContourPoint(new Point(ptStart.X - dNotchMargin,
+                ptStart.Y, dStartAddZ), null));
+            lstcontourPoint.Add(new ContourPoint(new Point(ptStart.X - dNotchMargin,
+                ptStart.Y + settings.MainBeamCutEndBottomOffset, dStartAddZ), null));
+            lstcontourPoint.Add(new ContourPoint(new Point(ptStart.X + dNotchMargin + dCenterSupportWidth,
+                ptStart.Y + settings.MainBeamCutEndBottomOffset, dStartAddZ), null));
+            lstcontourPoint.Add(new ContourPoint(new Point(ptStart.X + dNotchMargin + dCenterSupportWidth,
+                ptStart.Y, dStartAddZ), null));
+            CreateContourPlate(lstcontourPoint, new List<Part> { mainBeam }, settings.MainBeamCutEndSideOffset);
         }
 
-        private void InstallBeamsToSupportBeam(Beam beam2, Beam supportStart, Beam supportEnd, Plane basePlane)
+        private void InstallBeamsToSupportBeam(Beam mainBeam, Beam supportStart, Beam supportEnd, Plane basePlane)
         {
             basePlane.Origin = new Point(supportStart.StartPoint);
             // When the end hand lies before the start hand in X, the section plane starts at the
@@ -1727,134 +1727,134 @@ namespace CS_Trimming_steel_Net_m036
 
             // Each check tests whether the border part, main beam and hand sections overlap in the
             // base plane.
-            Polygon polygon = PolygonTools.GetSectionPolygon(secondBorderPart, settings.Model, basePlane);
-            Polygon polygon2 = PolygonTools.GetSectionPolygon(firstBorderPart, settings.Model, basePlane);
-            Polygon polygon3 = PolygonTools.GetSectionPolygon(beam2, settings.Model, basePlane);
-            Polygon polygon4 = null;
-            Polygon polygon5 = null;
+            Polygon secondBorderPolygon = PolygonTools.GetSectionPolygon(secondBorderPart, settings.Model, basePlane);
+            Polygon firstBorderPolygon = PolygonTools.GetSectionPolygon(firstBorderPart, settings.Model, basePlane);
+            Polygon mainBeamPolygon = PolygonTools.GetSectionPolygon(mainBeam, settings.Model, basePlane);
+            Polygon startHandPolygon = null;
+            Polygon endHandPolygon = null;
             if (hasStartHand)
             {
-                polygon4 = PolygonTools.GetSectionPolygon(supportStart, settings.Model, basePlane);
+                startHandPolygon = PolygonTools.GetSectionPolygon(supportStart, settings.Model, basePlane);
             }
             if (hasEndHand)
             {
-                polygon5 = PolygonTools.GetSectionPolygon(supportEnd, settings.Model, basePlane);
+                endHandPolygon = PolygonTools.GetSectionPolygon(supportEnd, settings.Model, basePlane);
             }
 
-            bool repreparePolygon = false;
-            bool repreparePolygon2 = false;
+            bool startHandOverlaps = false;
+            bool endHandOverlaps = false;
 
             if (hasStartHand)
             {
-                repreparePolygon = PolygonTools.PolygonsOverlap(polygon, polygon3, polygon4, !isMinBorderPart, true);
+                startHandOverlaps = PolygonTools.PolygonsOverlap(secondBorderPolygon, mainBeamPolygon, startHandPolygon, !isMinBorderPart, true);
             }
             if (hasEndHand)
             {
-                repreparePolygon2 = PolygonTools.PolygonsOverlap(polygon2, polygon3, polygon5, !isMaxBorderPart, true);
+                endHandOverlaps = PolygonTools.PolygonsOverlap(firstBorderPolygon, mainBeamPolygon, endHandPolygon, !isMaxBorderPart, true);
             }
 
             // When a check fails, it is retried against the outermost trimmed beam on that side.
             // This only applies when the border part is not itself that beam.
-            if (hasStartHand && !repreparePolygon || hasEndHand && !repreparePolygon2)
+            if (hasStartHand && !startHandOverlaps || hasEndHand && !endHandOverlaps)
             {
-                if (hasStartHand && !isMinBorderPart && !repreparePolygon)
+                if (hasStartHand && !isMinBorderPart && !startHandOverlaps)
                 {
-                    repreparePolygon = PolygonTools.PolygonsOverlap(PolygonTools.GetSectionPolygon(trimmedBeams[0], settings.Model, basePlane),
-                        polygon3, polygon4, false, true);
+                    startHandOverlaps = PolygonTools.PolygonsOverlap(PolygonTools.GetSectionPolygon(trimmedBeams[0], settings.Model, basePlane),
+                        mainBeamPolygon, startHandPolygon, false, true);
                 }
-                if (hasEndHand && !isMaxBorderPart && !repreparePolygon2)
+                if (hasEndHand && !isMaxBorderPart && !endHandOverlaps)
                 {
-                    repreparePolygon2 = PolygonTools.PolygonsOverlap(PolygonTools.GetSectionPolygon(trimmedBeams[trimmedBeams.Count - 1],
-                        settings.Model, basePlane), polygon3, polygon5, false, true);
+                    endHandOverlaps = PolygonTools.PolygonsOverlap(PolygonTools.GetSectionPolygon(trimmedBeams[trimmedBeams.Count - 1],
+                        settings.Model, basePlane), mainBeamPolygon, endHandPolygon, false, true);
                 }
             }
 
             // Remaining failures are retried with the section moved to 1 past the main beam's
             // start.
-            if (hasStartHand && !repreparePolygon || hasEndHand && !repreparePolygon2)
+            if (hasStartHand && !startHandOverlaps || hasEndHand && !endHandOverlaps)
             {
-                basePlane.Origin.X = beam2.StartPoint.X + 1;
-                polygon3 = PolygonTools.GetSectionPolygon(beam2, settings.Model, basePlane);
+                basePlane.Origin.X = mainBeam.StartPoint.X + 1;
+                mainBeamPolygon = PolygonTools.GetSectionPolygon(mainBeam, settings.Model, basePlane);
 
-                if (hasStartHand && !repreparePolygon)
+                if (hasStartHand && !startHandOverlaps)
                 {
-                    polygon4 = PolygonTools.GetSectionPolygon(supportStart, settings.Model, basePlane);
-                    repreparePolygon = PolygonTools.PolygonsOverlap(polygon, polygon3, polygon4, !isMinBorderPart, true);
+                    startHandPolygon = PolygonTools.GetSectionPolygon(supportStart, settings.Model, basePlane);
+                    startHandOverlaps = PolygonTools.PolygonsOverlap(secondBorderPolygon, mainBeamPolygon, startHandPolygon, !isMinBorderPart, true);
                 }
 
-                if (hasEndHand && !repreparePolygon2)
+                if (hasEndHand && !endHandOverlaps)
                 {
-                    polygon5 = PolygonTools.GetSectionPolygon(supportEnd, settings.Model, basePlane);
-                    repreparePolygon2 = PolygonTools.PolygonsOverlap(polygon2, polygon3, polygon5, !isMaxBorderPart, true);
+                    endHandPolygon = PolygonTools.GetSectionPolygon(supportEnd, settings.Model, basePlane);
+                    endHandOverlaps = PolygonTools.PolygonsOverlap(firstBorderPolygon, mainBeamPolygon, endHandPolygon, !isMaxBorderPart, true);
                 }
             }
 
             // This retry moves the section past the in-cut length, for endings that have a border
             // part.
-            if (hasStartHand && !repreparePolygon && settings.SupHandEndEnding != Constants.SupportHandEnding.NoBorderPart)
+            if (hasStartHand && !startHandOverlaps && settings.SupHandEndEnding != Constants.SupportHandEnding.NoBorderPart)
             {
                 basePlane.Origin = new Point(supportStart.StartPoint);
                 basePlane.Origin.X += settings.SupHandEndInCutLength + 1;
-                polygon3 = PolygonTools.GetSectionPolygon(beam2, settings.Model, basePlane);
+                mainBeamPolygon = PolygonTools.GetSectionPolygon(mainBeam, settings.Model, basePlane);
 
-                if (polygon3.Points.Count > 0)
+                if (mainBeamPolygon.Points.Count > 0)
                 {
-                    polygon = PolygonTools.GetSectionPolygon(secondBorderPart, settings.Model, basePlane);
-                    repreparePolygon = PolygonTools.PolygonsOverlap(polygon, polygon3, polygon4, true, false);
+                    secondBorderPolygon = PolygonTools.GetSectionPolygon(secondBorderPart, settings.Model, basePlane);
+                    startHandOverlaps = PolygonTools.PolygonsOverlap(secondBorderPolygon, mainBeamPolygon, startHandPolygon, true, false);
                 }
             }
-            if (hasEndHand && !repreparePolygon2 && settings.SupHandStartEnding != Constants.SupportHandEnding.NoBorderPart)
+            if (hasEndHand && !endHandOverlaps && settings.SupHandStartEnding != Constants.SupportHandEnding.NoBorderPart)
             {
                 basePlane.Origin = new Point(supportEnd.EndPoint);
                 basePlane.Origin.X += settings.SupHandInCutLength + 1;
-                polygon3 = PolygonTools.GetSectionPolygon(beam2, settings.Model, basePlane);
-                if (polygon3.Points.Count > 0)
+                mainBeamPolygon = PolygonTools.GetSectionPolygon(mainBeam, settings.Model, basePlane);
+                if (mainBeamPolygon.Points.Count > 0)
                 {
-                    polygon2 = PolygonTools.GetSectionPolygon(firstBorderPart, settings.Model, basePlane);
-                    repreparePolygon2 = PolygonTools.PolygonsOverlap(polygon2, polygon3, polygon5, true, false);
+                    firstBorderPolygon = PolygonTools.GetSectionPolygon(firstBorderPart, settings.Model, basePlane);
+                    endHandOverlaps = PolygonTools.PolygonsOverlap(firstBorderPolygon, mainBeamPolygon, endHandPolygon, true, false);
                 }
             }
 
-            double sectionHeight = GetSectionDepth(beam2.Profile.ProfileString, EmbeddedStringTable.GetString(23826));
+            double sectionHeight = GetSectionDepth(mainBeam.Profile.ProfileString, EmbeddedStringTable.GetString(23826));
 
             // Ends without a hand are checked at mid-height of the main section, 1 past its end.
-            if (!repreparePolygon)
+            if (!startHandOverlaps)
             {
                 if (settings.SupHandEndEnding == Constants.SupportHandEnding.NoBorderPartNoSH || settings.SupHandEndEnding == Constants.SupportHandEnding.NoBorderPartNoSHWithExactPoint)
                 {
-                    basePlane.Origin = new Point(beam2.StartPoint);
+                    basePlane.Origin = new Point(mainBeam.StartPoint);
                     basePlane.Origin.X += 1;
                     basePlane.Origin.Z += sectionHeight / 2;
-                    polygon3 = PolygonTools.GetSectionPolygon(beam2, settings.Model, basePlane);
-                    if (polygon3.Points.Count > 0)
+                    mainBeamPolygon = PolygonTools.GetSectionPolygon(mainBeam, settings.Model, basePlane);
+                    if (mainBeamPolygon.Points.Count > 0)
                     {
-                        polygon = PolygonTools.GetSectionPolygon(secondBorderPart, settings.Model, basePlane);
-                        repreparePolygon = PolygonTools.PolygonsOverlap(polygon, polygon3, polygon4, true, false);
+                        secondBorderPolygon = PolygonTools.GetSectionPolygon(secondBorderPart, settings.Model, basePlane);
+                        startHandOverlaps = PolygonTools.PolygonsOverlap(secondBorderPolygon, mainBeamPolygon, startHandPolygon, true, false);
                     }
                 }
             }
-            if (!repreparePolygon2)
+            if (!endHandOverlaps)
             {
                 if (settings.SupHandStartEnding == Constants.SupportHandEnding.NoBorderPartNoSH || settings.SupHandStartEnding == Constants.SupportHandEnding.NoBorderPartNoSHWithExactPoint)
                 {
-                    basePlane.Origin = new Point(beam2.EndPoint);
+                    basePlane.Origin = new Point(mainBeam.EndPoint);
                     basePlane.Origin.X += 1;
                     basePlane.Origin.Z += sectionHeight / 2;
-                    polygon3 = PolygonTools.GetSectionPolygon(beam2, settings.Model, basePlane);
-                    if (polygon3.Points.Count > 0)
+                    mainBeamPolygon = PolygonTools.GetSectionPolygon(mainBeam, settings.Model, basePlane);
+                    if (mainBeamPolygon.Points.Count > 0)
                     {
-                        polygon2 = PolygonTools.GetSectionPolygon(firstBorderPart, settings.Model, basePlane);
-                        repreparePolygon2 = PolygonTools.PolygonsOverlap(polygon2, polygon3, polygon5, true, false);
+                        firstBorderPolygon = PolygonTools.GetSectionPolygon(firstBorderPart, settings.Model, basePlane);
+                        endHandOverlaps = PolygonTools.PolygonsOverlap(firstBorderPolygon, mainBeamPolygon, endHandPolygon, true, false);
                     }
                 }
             }
 
             // A positive overlap places the marker beam at that hand.
-            if (repreparePolygon)
+            if (startHandOverlaps)
             {
                 MainBeamChamfer(supportStart);
             }
-            if (repreparePolygon2)
+            if (endHandOverlaps)
             {
                 // The end marker is placed inside a temporary plane with -X and -Y axes, matching
                 // the plane the hands were placed in.
