@@ -1212,7 +1212,7 @@ namespace CS_Trimming_steel_Net_m036
         private void SetPointsAccordingLine()
         {
             // 10 is the fallback whenever a profile lookup yields nothing or a non-positive value.
-            mainBeamThickness = 10;
+            mainBeamThickness = Constants.DefaultMainBeamThickness;
             startProfileThickness = 10;
             endProfileThickness = 10;
             if (settings.MainBeamProfile != "")
@@ -1221,7 +1221,7 @@ namespace CS_Trimming_steel_Net_m036
             }
             if (Compare.LE(mainBeamThickness, 0))
             {
-                mainBeamThickness = 10;
+                mainBeamThickness = Constants.DefaultMainBeamThickness;
             }
             startProfileThickness = GetSectionDepth(settings.SupHandProfileStart, EmbeddedStringTable.GetString(28060), EmbeddedStringTable.GetString(23908));
             if (Compare.LE(startProfileThickness, 0))

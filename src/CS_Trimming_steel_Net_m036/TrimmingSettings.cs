@@ -272,11 +272,11 @@ namespace CS_Trimming_steel_Net_m036
         {
             if (plugin.IsDefaultValue(MainBeamOffset))
             {
-                MainBeamOffset = 15;
+                MainBeamOffset = Constants.DefaultMainBeamOffset;
             }
             if (plugin.IsDefaultValue(MainBeamCutInside))
             {
-                MainBeamCutInside = 10;
+                MainBeamCutInside = Constants.DefaultMainBeamCutInsideOffset;
             }
             // Runs after the empty check, so a negative entered value ends at 0, while an empty
             // one becomes 10. The cut inside value is never negative after this.
@@ -344,7 +344,7 @@ namespace CS_Trimming_steel_Net_m036
             }
             if (plugin.IsDefaultValue(SupHandOffsetC))
             {
-                SupHandOffsetC = 0;
+                SupHandOffsetC = Constants.DefaultSupportHandCenterOffset;
             }
             // The end centre offset copies the start centre offset. That only works because the
             // start offset was defaulted on the line above, so it is never empty here.
@@ -356,7 +356,7 @@ namespace CS_Trimming_steel_Net_m036
             // replaced by 120.
             if (plugin.IsDefaultValue(SupHandLength) || SupHandLength == 0)
             {
-                SupHandLength = 120;
+                SupHandLength = Constants.DefaultSupportHandLength;
             }
             // The end length follows the start length only after the start length has been
             // defaulted. An empty or zero end length with an empty start therefore ends up as 120,
@@ -367,11 +367,11 @@ namespace CS_Trimming_steel_Net_m036
             }
             if (plugin.IsDefaultValue(SupHandInCutLength))
             {
-                SupHandInCutLength = 20;
+                SupHandInCutLength = Constants.DefaultSupportHandCutLengthInOut;
             }
             if (plugin.IsDefaultValue(SupHandOutCutLength))
             {
-                SupHandOutCutLength = 20;
+                SupHandOutCutLength = Constants.DefaultSupportHandCutLengthInOut;
             }
             // The end in-cut and out-cut lengths copy the start values, which were set to 20 just
             // above when empty. With both sides empty, all four lengths become 20.
@@ -450,11 +450,11 @@ namespace CS_Trimming_steel_Net_m036
             }
             if (plugin.IsDefaultValue(SupHandStartCutLength))
             {
-                SupHandStartCutLength = 100;
+                SupHandStartCutLength = Constants.DefaultSupportHandCutLengthStartEnd;
             }
             if (plugin.IsDefaultValue(SupHandEndCutLength))
             {
-                SupHandEndCutLength = 100;
+                SupHandEndCutLength = Constants.DefaultSupportHandCutLengthStartEnd;
             }
             if (plugin.IsDefaultValue(SupHandMaterial))
             {
@@ -593,11 +593,11 @@ namespace CS_Trimming_steel_Net_m036
             // size or 1000.
             if (plugin.IsDefaultValue(TopLevelLimit) || TopLevelLimit == 0)
             {
-                TopLevelLimit = 1000;
+                TopLevelLimit = Constants.DefaultLevelLimit;
             }
             if (plugin.IsDefaultValue(BottomLevelLimit) || BottomLevelLimit == 0)
             {
-                BottomLevelLimit = 1000;
+                BottomLevelLimit = Constants.DefaultLevelLimit;
             }
             // An empty filter name is replaced from the embedded string table.
             if (plugin.IsDefaultValue(StandardFilter))
