@@ -570,7 +570,7 @@ namespace CS_Trimming_steel_Net_m036
 			imageComboExtraA.Size = new System.Drawing.Size(200, 146);
 			imageComboExtraA.TabIndex = 17;
 			imageComboExtraA.ToolTipText = "";
-			imageComboExtraA.ImageListComboBoxSelectedIndexChanged += new System.EventHandler(UpdateIiControls);
+			imageComboExtraA.ImageListComboBoxSelectedIndexChanged += new System.EventHandler(UpdateExtraControls);
 
 			imageListExtraA.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject(EmbeddedStringTable.GetString(19054))));
 			imageListExtraA.TransparentColor = System.Drawing.Color.Transparent;

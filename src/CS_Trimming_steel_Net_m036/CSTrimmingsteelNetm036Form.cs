@@ -380,23 +380,23 @@ namespace CS_Trimming_steel_Net_m036
 		/// </summary>
 		private void RecalculateDimensions()
 		{
-			double attributeValue = base.GetAttributeValue<double>(this.textLayerJ);
-			double attributeValue2 = base.GetAttributeValue<double>(this.textLayerI);
-			double attributeValue3 = base.GetAttributeValue<double>(this.textLayerG);
+			double valueLayerJ = base.GetAttributeValue<double>(this.textLayerJ);
+			double valueLayerI = base.GetAttributeValue<double>(this.textLayerI);
+			double valueLayerG = base.GetAttributeValue<double>(this.textLayerG);
 			// When both are blank or both are set, neither is touched.
-			if (Compare.EQ(attributeValue, Constants.DEF) && Compare.NE(attributeValue2, Constants.DEF))
+			if (Compare.EQ(valueLayerJ, Constants.DEF) && Compare.NE(valueLayerI, Constants.DEF))
 			{
-				this.textLayerJ.Text = attributeValue2.ToString();
+				this.textLayerJ.Text = valueLayerI.ToString();
 				// The attribute is set as well as the text so the copied value is stored with the
 				// connection and not only shown.
 				base.SetAttributeValue(this.textLayerJ, this.textLayerJ.Text);
 			}
-			else if (Compare.EQ(attributeValue2, Constants.DEF) && Compare.NE(attributeValue, Constants.DEF))
+			else if (Compare.EQ(valueLayerI, Constants.DEF) && Compare.NE(valueLayerJ, Constants.DEF))
 			{
-				this.textLayerI.Text = attributeValue.ToString();
+				this.textLayerI.Text = valueLayerJ.ToString();
 				base.SetAttributeValue(this.textLayerI, this.textLayerI.Text);
 			}
-			if (Compare.EQ(attributeValue3, Constants.DEF))
+			if (Compare.EQ(valueLayerG, Constants.DEF))
 			{
 				this.textLayerG.Text = 0.0.ToString();
 				base.SetAttributeValue(this.textLayerG, this.textLayerG.Text);
@@ -421,37 +421,27 @@ namespace CS_Trimming_steel_Net_m036
 		/// </summary>
 		private void LoadModelNames()
 		{
-			string str = string.Empty;
-			string str2 = string.Empty;
-			string str3 = string.Empty;
-			TeklaStructuresSettings.GetAdvancedOption("XS_FIRM", ref str);
-			TeklaStructuresSettings.GetAdvancedOption("XS_FIRM_DEFAULT", ref str2);
-			TeklaStructuresSettings.GetAdvancedOption("XS_USER", ref str3);
+			string firmFolders = string.Empty;
+			string firmDefaultFolders = string.Empty;
+			string userFolders = string.Empty;
+			TeklaStructuresSettings.GetAdvancedOption("XS_FIRM", ref firmFolders);
+			TeklaStructuresSettings.GetAdvancedOption("XS_FIRM_DEFAULT", ref firmDefaultFolders);
+			TeklaStructuresSettings.GetAdvancedOption("XS_USER", ref userFolders);
 			Model model = new Model();
-			List<string> list = new List<string>
+			List<string> folders = new List<string>
 			{
 				model.GetInfo().ModelPath + "\\attributes"
 			};
-			list.AddRange(str.Split(new char[]
-			{
-				';'
-			}));
-			list.AddRange(str2.Split(new char[]
-			{
-				';'
-			}));
-			list.AddRange(str3.Split(new char[]
-			{
-				';'
-			}));
+			folders.AddRange(firmFolders.Split(';'));
+			folders.AddRange(firmDefaultFolders.Split(';'));
+			folders.AddRange(userFolders.Split(';'));
 			this.comboModels.Items.Clear();
 			this.comboModels.Items.Add("NONE");
-			List<string> list2 = this.CollectUniqueNames(list, model);
+			List<string> names = this.CollectUniqueNames(folders, model);
 			// "NONE" is already the first item, so a saved set of that name is dropped to keep it
 			// from being listed twice.
-			list2.Remove("NONE");
-			object[] items = list2.ToArray();
-			this.comboModels.Items.AddRange(items);
+			names.Remove("NONE");
+			this.comboModels.Items.AddRange(names.ToArray());
 			this.SelectModelName("NONE");
 		}
 
@@ -459,11 +449,11 @@ namespace CS_Trimming_steel_Net_m036
 		/// Falls back to "NONE" if selecting the given name throws; a failure of the fallback is
 		/// ignored as well, leaving the current selection.
 		/// </summary>
-		private void SelectModelName(string va)
+		private void SelectModelName(string name)
 		{
 			try
 			{
-				this.comboModels.SelectedItem = va;
+				this.comboModels.SelectedItem = name;
 			}
 			catch
 			{
@@ -481,40 +471,40 @@ namespace CS_Trimming_steel_Net_m036
 		/// Builds the sorted, duplicate-free list of attribute-set names (".CFG" file names without
 		/// extension) found in the given folders and in the model's attributes folder.
 		/// </summary>
-		private List<string> CollectUniqueNames(List<string> va, Model nm)
+		private List<string> CollectUniqueNames(List<string> folders, Model model)
 		{
-			List<string> list = new List<string>();
+			List<string> names = new List<string>();
 			// Sorting first lets duplicates be removed by comparing neighbours only; the wrap to
 			// index 0 on the last item is skipped when the list has one entry because i equals
-			// num.
-			va.Sort();
-			for (int i = 0; i < va.Count; i++)
+			// next.
+			folders.Sort();
+			for (int i = 0; i < folders.Count; i++)
 			{
-				int num = i + 1;
-				if (num == va.Count)
+				int next = i + 1;
+				if (next == folders.Count)
 				{
-					num = 0;
+					next = 0;
 				}
-				if (va[i] == va[num] && i != num)
+				if (folders[i] == folders[next] && i != next)
 				{
 					// Stepping i back after RemoveAt re-checks the item that slid into this slot,
 					// so runs of three or more equal paths collapse to one.
-					va.RemoveAt(i);
+					folders.RemoveAt(i);
 					i--;
 				}
 			}
-			foreach (string text in va)
+			foreach (string folder in folders)
 			{
 				try
 				{
 					// Folders that are missing or unreadable, including empty entries left by
 					// splitting an empty or ";"-ended option, throw here and are skipped without
 					// message.
-					foreach (string text2 in Directory.GetFiles(text))
+					foreach (string file in Directory.GetFiles(folder))
 					{
-						if (Path.GetExtension(text2).ToUpper() == ".CFG")
+						if (Path.GetExtension(file).ToUpper() == ".CFG")
 						{
-							list.Add(Path.GetFileNameWithoutExtension(text2));
+							names.Add(Path.GetFileNameWithoutExtension(file));
 						}
 					}
 				}
@@ -526,11 +516,11 @@ namespace CS_Trimming_steel_Net_m036
 			{
 				// The model attributes folder is also scanned here; any names it shares with the
 				// earlier scan are removed by the second pass below.
-				foreach (string text3 in Directory.GetFiles(nm.GetInfo().ModelPath + "\\attributes"))
+				foreach (string file in Directory.GetFiles(model.GetInfo().ModelPath + "\\attributes"))
 				{
-					if (Path.GetExtension(text3).ToUpper() == ".CFG")
+					if (Path.GetExtension(file).ToUpper() == ".CFG")
 					{
-						list.Add(Path.GetFileNameWithoutExtension(text3));
+						names.Add(Path.GetFileNameWithoutExtension(file));
 					}
 				}
 			}
@@ -539,36 +529,34 @@ namespace CS_Trimming_steel_Net_m036
 			}
 			// Same neighbour pass as above, now on file names, so a set saved in several folders
 			// is listed once.
-			list.Sort();
-			for (int i = 0; i < list.Count; i++)
+			names.Sort();
+			for (int i = 0; i < names.Count; i++)
 			{
-				int num = i + 1;
-				if (num == list.Count)
+				int next = i + 1;
+				if (next == names.Count)
 				{
-					num = 0;
+					next = 0;
 				}
-				if (list[i] == list[num] && i != num)
+				if (names[i] == names[next] && i != next)
 				{
-					list.RemoveAt(i);
+					names.RemoveAt(i);
 					i--;
 				}
 			}
-			return list;
+			return names;
 		}
 
 		/// <summary>
 		/// Index 1 of imageComboExtraA enables both text fields and their check boxes; any other
 		/// index disables all four.
 		/// </summary>
-		private void UpdateIiControls(object sender, EventArgs e)
+		private void UpdateExtraControls(object sender, EventArgs e)
 		{
-			bool flag = this.imageComboExtraA.SelectedIndex == 1;
-			bool enabled;
-			bool flag2 = enabled = flag;
-			this.textExtraE.Enabled = flag;
+			bool enabled = this.imageComboExtraA.SelectedIndex == 1;
+			this.textExtraE.Enabled = enabled;
 			this.checkExtraH.Enabled = enabled;
-			this.textExtraF.Enabled = flag2;
-			this.checkExtraI.Enabled = flag2;
+			this.textExtraF.Enabled = enabled;
+			this.checkExtraI.Enabled = enabled;
 		}
 
 		/// <summary>
@@ -578,9 +566,8 @@ namespace CS_Trimming_steel_Net_m036
 		/// </summary>
 		private void UpdateLayerControlsA(object sender, EventArgs e)
 		{
-			bool enabled;
-			bool flag = enabled = (this.imageComboLayerA.SelectedIndex > 0);
-			this.textLayerL.Enabled = enabled;
+			bool flag = this.imageComboLayerA.SelectedIndex > 0;
+			this.textLayerL.Enabled = flag;
 			this.checkLayerL.Enabled = flag;
 			// Each "&=" keeps earlier results, so a pair can only be enabled when every pair above
 			// it in the chain is enabled too.
@@ -622,9 +609,8 @@ namespace CS_Trimming_steel_Net_m036
 		/// </summary>
 		private void UpdateLayerControlsB(object sender, EventArgs e)
 		{
-			bool enabled;
-			bool flag = enabled = (this.imageComboLayerB.SelectedIndex > 0);
-			this.textLayerK.Enabled = enabled;
+			bool flag = this.imageComboLayerB.SelectedIndex > 0;
+			this.textLayerK.Enabled = flag;
 			this.checkLayerK.Enabled = flag;
 			flag &= (this.imageComboLayerB.SelectedIndex < 7);
 			this.textLayerH.Enabled = flag;
@@ -671,11 +657,10 @@ namespace CS_Trimming_steel_Net_m036
 			// The index is read before the swap and written back after it, so the user's choice
 			// keeps its position in the new list; both lists need at least as many images for that
 			// index to stay valid.
-			int selectedIndex = this.imageComboLayerC.SelectedIndex;
+			int selectedIndexLeft = this.imageComboLayerC.SelectedIndex;
 			if (Left)
 			{
-				int selectedIndex2 = this.imageComboLayerB.SelectedIndex;
-				if (selectedIndex2 <= 4)
+				if (this.imageComboLayerB.SelectedIndex <= 4)
 				{
 					this.imageComboLayerC.ImageList = this.imageListLayerC;
 				}
@@ -683,11 +668,11 @@ namespace CS_Trimming_steel_Net_m036
 				{
 					this.imageComboLayerC.ImageList = this.imageListLayerE;
 				}
-				this.imageComboLayerC.SelectedIndex = selectedIndex;
+				this.imageComboLayerC.SelectedIndex = selectedIndexLeft;
 			}
 			if (Right)
 			{
-				int selectedIndex3 = this.imageComboLayerD.SelectedIndex;
+				int selectedIndexRight = this.imageComboLayerD.SelectedIndex;
 				if (this.imageComboLayerA.SelectedIndex <= 4)
 				{
 					this.imageComboLayerD.ImageList = this.imageListLayerD;
@@ -696,7 +681,7 @@ namespace CS_Trimming_steel_Net_m036
 				{
 					this.imageComboLayerD.ImageList = this.imageListLayerF;
 				}
-				this.imageComboLayerD.SelectedIndex = selectedIndex3;
+				this.imageComboLayerD.SelectedIndex = selectedIndexRight;
 			}
 		}
 
