@@ -834,12 +834,12 @@ namespace CS_Trimming_steel_Net_m036
             contourPlate.Delete();
         }
 
-        private double GetSectionDepth(string handDesign, string compareSymbol, string splitSymbol = "")
+        private double GetSectionDepth(string profileString, string compareSymbol, string splitSymbol = "")
         {
             // -1 marks "not found". The caller checks for values ≤ 0.
             double height = -1;
             LibraryProfileItem libraryProfileItem = new LibraryProfileItem();
-            if (libraryProfileItem.Select(handDesign))
+            if (libraryProfileItem.Select(profileString))
             {
                 foreach (ProfileItemParameter ProfileItem in libraryProfileItem.aProfileItemParameters)
                 {
@@ -857,7 +857,7 @@ namespace CS_Trimming_steel_Net_m036
                 // split on '*', '/' or '-'. Other symbols take the digits of the first token, or
                 // of the second token when there are three or more. For example, "AB200*100"
                 // splits into two tokens, so the digits of "AB200" give 200.
-                string[] strA = handDesign.Split('*', '/', '-');
+                string[] strA = profileString.Split('*', '/', '-');
                 if (compareSymbol == EmbeddedStringTable.GetString(28060) || compareSymbol == EmbeddedStringTable.GetString(23908))
                 {
                     double.TryParse(strA[strA.Length - 1], out height);

@@ -212,8 +212,7 @@ namespace CS_Trimming_steel_Net_m036
                 // Only X, Y and Z are copied into a plain Point, so any chamfer on the contour
                 // point is not shown.
                 Point pnt1 = new Point(pointList[i].X, pointList[i].Y, pointList[i].Z);
-                string Text = i.ToString();
-                cs_net_lib.UI.DrawPoint(pnt1, Text);
+                cs_net_lib.UI.DrawPoint(pnt1, i.ToString());
             }
         }
     }
